@@ -177,7 +177,7 @@ public class BotController : MonoBehaviour
 
 	private void Update()
 	{
-		if (this.gm.gameState == GameManager.GameStateType.gsgame)
+		if (this.gm.gameState == GameManager.GameState.GAME)
 		{
 			if (!this.isded)
 			{
