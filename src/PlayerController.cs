@@ -1036,7 +1036,7 @@ public class PlayerController : MonoBehaviour
 	void CameraEffects()
 	{
 		// The bird camera rolls -10 degrees per unit of stick x. With no input, the current roll
-		// is scaled by 0.95 each frame.
+		// is scaled by 0.95 each frame; eulerAngles.z reads 0..360, so over 180 is a negative roll.
 		if(animalType == AnimalType.BIRD)
 		{
 			if(gm.JoyPos.x != 0)
@@ -1048,7 +1048,7 @@ public class PlayerController : MonoBehaviour
 			trcam.rotation = Quaternion.Euler(
 					trcam.rotation.eulerAngles.x, 
 					trcam.rotation.eulerAngles.y,
-					trcam.rotation.eulerAngles.z*0.95f);
+					(trcam.rotation.eulerAngles.z > 180 ? trcam.rotation.eulerAngles.z-360 : trcam.rotation.eulerAngles.z)*0.95f);
 		}
 	}
 	//*********************
