@@ -85,9 +85,9 @@ namespace UnityEngine
 		// The object and everything under it.
 		internal static IEnumerable<GameObject> Tree(GameObject root) => scene.Where(go => Under(go.transform, root.transform)).ToList();
 
-		static bool Under(Transform t, Transform root) => t == root || t.parent != null && Under(t.parent, root);
+		static bool Under(Transform t, Transform root) => ReferenceEquals(t, root) || t.parent is not null && Under(t.parent, root);
 
-		static Transform Root(Transform t) => t.parent == null ? t : Root(t.parent);
+		static Transform Root(Transform t) => t.parent is null ? t : Root(t.parent);
 
 		static bool Live(Component c) => !c.Gone && c.gameObject.InHierarchy;
 

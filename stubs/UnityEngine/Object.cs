@@ -28,7 +28,7 @@ namespace UnityEngine
 
 		public static bool operator !=(Object a, Object b) => !(a == b);
 
-		public override bool Equals(object o) => o is Object b && this == b;
+		public override bool Equals(object o) => ReferenceEquals(this, o);
 
 		public override int GetHashCode() => base.GetHashCode();
 	}
@@ -47,9 +47,9 @@ namespace UnityEngine
 			Host.scene.Add(this);
 		}
 
-		internal override bool Gone => destroyed || transform.parent != null && transform.parent.gameObject.Gone;
+		internal override bool Gone => destroyed || transform.parent is not null && transform.parent.gameObject.Gone;
 
-		internal bool InHierarchy => active && (transform.parent == null || transform.parent.gameObject.InHierarchy);
+		internal bool InHierarchy => active && (transform.parent is null || transform.parent.gameObject.InHierarchy);
 
 		public bool activeSelf => active;
 
@@ -111,14 +111,14 @@ namespace UnityEngine
 
 		public Vector3 position
 		{
-			get => parent == null ? localPosition : parent.position + parent.rotation * localPosition;
-			set => localPosition = parent == null ? value : Quaternion.Inverse(parent.rotation) * (value - parent.position);
+			get => parent is null ? localPosition : parent.position + parent.rotation * localPosition;
+			set => localPosition = parent is null ? value : Quaternion.Inverse(parent.rotation) * (value - parent.position);
 		}
 
 		public Quaternion rotation
 		{
-			get => parent == null ? localRotation : parent.rotation * localRotation;
-			set => localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value;
+			get => parent is null ? localRotation : parent.rotation * localRotation;
+			set => localRotation = parent is null ? value : Quaternion.Inverse(parent.rotation) * value;
 		}
 
 		public Vector3 forward => rotation * new Vector3(0, 0, 1);
