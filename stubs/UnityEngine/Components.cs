@@ -43,7 +43,7 @@ namespace UnityEngine
 
 	public class Animator : Component
 	{
-		public string state;
+		internal string state;
 
 		public void Play(string stateName) { state = stateName; }
 	}
