@@ -10,6 +10,11 @@ using UnityEngine;
 Host.PrefsFile = args.Length > 0 ? args[0] : "playerprefs.txt";
 Level level = Level.Build();
 PlayerController pc = level.pc;
+// The player's two inspector fields a scene sets: the creature and the water line.
+if (args.Length > 1)
+	pc.animalType = Enum.Parse<PlayerController.AnimalType>(args[1]);
+if (args.Length > 2)
+	pc.waterHeight = float.Parse(args[2], CultureInfo.InvariantCulture);
 Host.Frame(1 / 30f);
 Console.WriteLine(Status());
 string line;
