@@ -77,7 +77,7 @@ string Status()
 	if (Shown(level.perkMenu))
 		screens.Add("PerkMenu(" + string.Join("|", level.cards.Select(c => c.txtname.text)) + ")");
 	if (Shown(level.win))
-		screens.Add("win");
+		screens.Add($"win({pc.evolveXP.text} health={pc.barHealthE.pcur} energy={pc.barEnergyE.pcur} food={pc.barFoodE.pcur})");
 	if (Shown(level.lose))
 		screens.Add("lose");
 	if (Shown(pc.eatBtn))
