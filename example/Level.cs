@@ -84,8 +84,9 @@ public class Level
 		Animation anim = Host.Add<Animation>(l.player);
 		foreach (string clip in new[] { "IDLE", "WALK", "WALKBACK", "RUN", "ATTACK", "EAT", "SWIM", "FLY", "JUMP" })
 			anim.AddClip(clip);
-		GameObject front = Make("trForward", l.player, 0, 0, 1);
-		Sphere(front, 0.5f, true);
+		// The bite reaches 1.25 ahead, within the 1.3 at which a person's death pays.
+		GameObject front = Make("trForward", l.player, 0, 0, 0.5f);
+		Sphere(front, 0.25f, true);
 		Host.Add<PlayerTriggerCollider>(front);
 		pc.trForward = front.transform;
 		Optimizer optimizer = Host.Add<Optimizer>(l.player);

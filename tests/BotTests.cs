@@ -211,6 +211,23 @@ public class BotTests : Scene
 		Assert.Equal((0, 0), (l.gm.playerInfo.XP, pc.counterManW));
 	}
 
+	[Fact]
+	public void PersonBittenToDeathPaysWhereverTheBiteLands()
+	{
+		Started();
+		BotController man = Bot("BotManW", 0, 2);
+		Frames(1);
+		man.healthCurrent = 15;
+		for (float z = 2; man.healthCurrent > 0 && z > 0; z -= 0.05f)
+		{
+			man.transform.position = new Vector3(0, 0, z);
+			Frames(25);
+			pc.PlayerAttack();
+		}
+		Frames(1);
+		Assert.Equal(1, pc.counterManW);
+	}
+
 	[Theory]
 	[InlineData(false, 24, 48)]
 	[InlineData(true, 50, 82)]
