@@ -27,12 +27,13 @@ while ((line = Console.ReadLine()) != null)
 	bool game = Shown(level.gameMenu);
 	switch (w[0])
 	{
-		case "stick":
-			Host.SetAxis("Horizontal", float.Parse(w[1], CultureInfo.InvariantCulture));
-			Host.SetAxis("Vertical", float.Parse(w[2], CultureInfo.InvariantCulture));
+		case "stick" when w.Length > 2 && float.TryParse(w[1], CultureInfo.InvariantCulture, out float x)
+			&& float.TryParse(w[2], CultureInfo.InvariantCulture, out float y):
+			Host.SetAxis("Horizontal", x);
+			Host.SetAxis("Vertical", y);
 			break;
-		case "wait":
-			for (int i = int.Parse(w[1]); i > 0; i--)
+		case "wait" when int.TryParse(arg, out int frames):
+			for (int i = frames; i > 0; i--)
 				Host.Frame(1 / 30f);
 			break;
 		case "attack" when game: pc.PlayerAttack(); break;
@@ -40,12 +41,12 @@ while ((line = Console.ReadLine()) != null)
 		case "run" when game: pc.PlayerSetRun(arg == "on"); break;
 		case "swim" when game: pc.PlayerSetSwim(arg == "on"); break;
 		case "fly" when game: pc.PlayerSetFly(arg == "on"); break;
-		case "play":
+		case "play" when game && !Shown(level.lose):
 			level.gm.ChangeState("Play");
 			level.tutor.SetActive(false);
 			break;
 		case "pause": level.gm.ChangeState("Pause"); break;
-		case "perk" when Shown(level.perkMenu): level.cards[int.Parse(w[1]) - 1].SelectPerk(); break;
+		case "perk" when Shown(level.perkMenu) && int.TryParse(arg, out int card) && card is >= 1 and <= 3: level.cards[card - 1].SelectPerk(); break;
 		case "buy" when Shown(level.win): pc.BuyXP(arg); break;
 		case "look":
 			foreach (BotController bot in level.bots.Where(b => b != null))
@@ -53,7 +54,7 @@ while ((line = Console.ReadLine()) != null)
 					+ Math.Sqrt((bot.transform.position - level.player.transform.position).sqrMagnitude).ToString("F1", CultureInfo.InvariantCulture));
 			break;
 		case "quit": Host.Quit(); return;
-		case "attack": case "eat": case "run": case "swim": case "fly": case "perk": case "buy":
+		case "attack": case "eat": case "run": case "swim": case "fly": case "perk": case "buy": case "play":
 			Console.WriteLine("not on screen: " + line.Trim());
 			break;
 		default:

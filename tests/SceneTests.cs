@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -97,5 +99,21 @@ public class SceneTests : Scene
 		Assert.NotNull(GameObject.Find("Rocks(Clone)"));
 		Assert.Equal(new Vector3(3, 2, 4), GameObject.Find("Camera").transform.position);
 		Assert.Equal(Vector3.zero, joy.transform.localPosition);
+	}
+
+	[Fact]
+	public void StartSkipsBadCommandsAndKeepsALostGameOver()
+	{
+		string prefs = Path.GetTempFileName();
+		File.WriteAllLines(prefs, new[] { "LevelCurrent=2", "PHEALTH=1", "PFOOD=0", "XP=30" });
+		Host.Clear();
+		Console.SetIn(new StringReader("perk 4\nperk 1\nwait\nstick 1\nwait 30\nplay\nwait 30\n"));
+		typeof(Level).Assembly.EntryPoint.Invoke(null, new object[] { new[] { prefs } });
+		File.Delete(prefs);
+		string[] lines = log.ToString().Replace("\r", "").Split('\n', StringSplitOptions.RemoveEmptyEntries);
+		Assert.Contains("unknown command: wait", lines);
+		Assert.Contains("unknown command: stick 1", lines);
+		Assert.Contains("not on screen: play", lines);
+		Assert.Contains("state=LOSE", lines[^1]);
 	}
 }
