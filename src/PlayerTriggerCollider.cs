@@ -9,10 +9,13 @@ public class PlayerTriggerCollider : MonoBehaviour {
 	public string coltag;
 	public GameObject colobj;
 
-	// Read every frame, so a bot that dies and is retagged "food" can be eaten in place.
+	// Read every frame, so a bot that dies and is retagged "food" can be eaten in place. Only
+	// what can be bitten or eaten is kept, so a wall, border or companion in front hides nothing.
 	void OnTriggerStay (Collider col) {
-		coltag = col.gameObject.tag;
-		colobj = col.gameObject;
+		if (col.CompareTag ("Animal") || col.CompareTag ("food")) {
+			coltag = col.gameObject.tag;
+			colobj = col.gameObject;
+		}
 	}
 
 	void OnTriggerExit (Collider col) {

@@ -204,6 +204,18 @@ public class PlayerTests : Scene
 		Assert.Equal(70, bot.healthCurrent);
 	}
 
+	[Fact]
+	public void CompanionInFrontDoesNotBlockABite()
+	{
+		Started();
+		BotController bot = Bot("BotMan", 0, 1.2f), companion = Bot("Companion", 0.3f, 0.8f);
+		companion.isCompanion = true;
+		companion.gameObject.tag = "Comp";
+		Frames(1);
+		pc.PlayerAttack();
+		Assert.Equal(85, bot.healthCurrent);
+	}
+
 	[Theory]
 	[InlineData(2, 50, 10)]
 	[InlineData(18, 80, 20)]
