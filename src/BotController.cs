@@ -20,7 +20,7 @@ public class BotController : MonoBehaviour
 		{
 			this.speedAnimal *= 0.8f;
 		}
-		this.dedtimer = 30f;
+		this.dedtimer = DEADTIMER;
 		this.healthCurrent = this.healthMax;
 		// Both distances are squared here and later compared with sqrMagnitude, so they must not
 		// be squared again; Awake runs once per instance.
@@ -44,11 +44,11 @@ public class BotController : MonoBehaviour
 		// any other name keeps the inspector botType.
 		if (base.name == "BotDogZ" || base.name == "BotDogZ(Clone)")
 		{
-			this.botType = 1;
+			this.botType = ZDOG;
 		}
 		else if (base.name == "BotZ1" || base.name == "BotZ1(Clone)")
 		{
-			this.botType = 2;
+			this.botType = ZBOT;
 			// Iterates the legacy Animation, so these prefabs must use isAnimator false or anim is
 			// null here.
 			foreach (AnimationState animationState in this.anim)
@@ -58,7 +58,7 @@ public class BotController : MonoBehaviour
 		}
 		else if (base.name == "BotZ2" || base.name == "BotZ2(Clone)")
 		{
-			this.botType = 2;
+			this.botType = ZBOT;
 			foreach (AnimationState animationState2 in this.anim)
 			{
 				animationState2.speed = 1.7f;
@@ -66,15 +66,15 @@ public class BotController : MonoBehaviour
 		}
 		else if (base.name == "BotManW" || base.name == "BotManW(Clone)")
 		{
-			this.botType = 4;
+			this.botType = MANW;
 		}
 		else if (base.name == "BotManWW" || base.name == "BotManWW(Clone)")
 		{
-			this.botType = 5;
+			this.botType = MANWW;
 		}
 		else if (base.name == "BotMan" || base.name == "BotMan(Clone)")
 		{
-			this.botType = 3;
+			this.botType = MAN;
 		}
 	}
 
@@ -83,7 +83,7 @@ public class BotController : MonoBehaviour
 	/// </summary>
 	private void OnEnable()
 	{
-		this.state = 1;
+		this.state = ARUN;
 		if (!this.isAnimator)
 		{
 			this.anim.Play(this.sARUN);
@@ -103,28 +103,28 @@ public class BotController : MonoBehaviour
 		this.state = a;
 		if (this.isBird)
 		{
-			if (this.state == 0)
+			if (this.state == AIDLE)
 			{
 				foreach (AnimationState animationState in this.anim)
 				{
 					animationState.speed = 1.3f;
 				}
 			}
-			else if (this.state == 1)
+			else if (this.state == ARUN)
 			{
 				foreach (AnimationState animationState2 in this.anim)
 				{
 					animationState2.speed = 1f;
 				}
 			}
-			else if (this.state == 2)
+			else if (this.state == AWALK)
 			{
 				foreach (AnimationState animationState3 in this.anim)
 				{
 					animationState3.speed = 1.7f;
 				}
 			}
-			else if (this.state == 7)
+			else if (this.state == AATTACK)
 			{
 				foreach (AnimationState animationState4 in this.anim)
 				{
@@ -134,42 +134,42 @@ public class BotController : MonoBehaviour
 		}
 		else if (!this.isAnimator)
 		{
-			if (this.state == 0)
+			if (this.state == AIDLE)
 			{
 				this.anim.Play(this.sAIDLE);
 			}
-			else if (this.state == 1)
+			else if (this.state == ARUN)
 			{
 				this.anim.Play(this.sARUN);
 				// A new random turn rate from -40 to 39 degrees per second curves the path until
 				// the next change.
 				this.turnSpeed = (float)UnityEngine.Random.Range(-40, 40);
 			}
-			else if (this.state == 2)
+			else if (this.state == AWALK)
 			{
 				this.anim.Play(this.sAWALK);
 				this.turnSpeed = (float)UnityEngine.Random.Range(-40, 40);
 			}
-			else if (this.state == 7)
+			else if (this.state == AATTACK)
 			{
 				this.anim.Play(this.sAATTACK);
 			}
 		}
-		else if (this.state == 0)
+		else if (this.state == AIDLE)
 		{
 			this.animator.Play(this.sAIDLE);
 		}
-		else if (this.state == 1)
+		else if (this.state == ARUN)
 		{
 			this.animator.Play(this.sARUN);
 			this.turnSpeed = (float)UnityEngine.Random.Range(-40, 40);
 		}
-		else if (this.state == 2)
+		else if (this.state == AWALK)
 		{
 			this.animator.Play(this.sAWALK);
 			this.turnSpeed = (float)UnityEngine.Random.Range(-40, 40);
 		}
-		else if (this.state == 7)
+		else if (this.state == AATTACK)
 		{
 			this.animator.Play(this.sAATTACK);
 		}
@@ -185,13 +185,13 @@ public class BotController : MonoBehaviour
 				{
 					// Any damage makes non-companion bots other than type 3 hunt the player for
 					// good, until a BotBorder resets healthMax.
-					if (!this.isCompanion && this.botType != 3 && this.healthCurrent < this.healthMax)
+					if (!this.isCompanion && this.botType != MAN && this.healthCurrent < this.healthMax)
 					{
 						this.agressive = true;
 					}
 					if (!this.isCompanion)
 					{
-						if (this.state == 1)
+						if (this.state == ARUN)
 						{
 							base.transform.rotation = Quaternion.Euler(0f, base.transform.rotation.eulerAngles.y + this.turnSpeed * Time.deltaTime, 0f);
 							if (!this.moveback)
@@ -205,7 +205,7 @@ public class BotController : MonoBehaviour
 								base.transform.position -= base.transform.forward * this.runSpeed * 5f * Time.deltaTime;
 							}
 						}
-						else if (this.state == 2)
+						else if (this.state == AWALK)
 						{
 							base.transform.rotation = Quaternion.Euler(0f, base.transform.rotation.eulerAngles.y + this.turnSpeed * Time.deltaTime, 0f);
 							if (!this.moveback)
@@ -235,7 +235,7 @@ public class BotController : MonoBehaviour
 									this.bt = this.plc.animals[i].GetComponent<BotController>().botType;
 									// Companions target only types 3, 4 and 5; a squared distance
 									// of 0.2 or under is skipped so a bot never picks itself.
-									if (this.bt == 3 || this.bt == 4 || this.bt == 5)
+									if (this.bt == MAN || this.bt == MANW || this.bt == MANWW)
 									{
 										this.ddd = (this.trThis.position - this.plc.animals[i].transform.position).sqrMagnitude;
 										if (this.ddd > 0.2f && this.ddd < this.mddd && this.ddd < this.distToFollow)
@@ -251,7 +251,7 @@ public class BotController : MonoBehaviour
 								this.target = this.plc.animals[this.indmddd].transform;
 								if (this.mddd < this.distToAttack)
 								{
-									this.ChangeState(7);
+									this.ChangeState(AATTACK);
 									this.runSpeed = this.speedAnimal;
 									// Each rescan in attack range takes 2 health from the target,
 									// about 2 per 11 frames.
@@ -259,7 +259,7 @@ public class BotController : MonoBehaviour
 								}
 								else if (this.mddd < this.distToFollow)
 								{
-									this.ChangeState(1);
+									this.ChangeState(ARUN);
 									this.runSpeed = this.speedAnimal;
 								}
 							}
@@ -273,12 +273,12 @@ public class BotController : MonoBehaviour
 							this.tq = base.transform.rotation;
 							base.transform.rotation = Quaternion.Euler(0f, this.tq.eulerAngles.y, 0f);
 						}
-						if (this.state == 1)
+						if (this.state == ARUN)
 						{
 							base.transform.rotation = Quaternion.Euler(0f, base.transform.rotation.eulerAngles.y + this.turnSpeed * Time.deltaTime, 0f);
 							base.transform.position += base.transform.forward * this.runSpeed * 5f * Time.deltaTime;
 						}
-						else if (this.state == 2)
+						else if (this.state == AWALK)
 						{
 							base.transform.rotation = Quaternion.Euler(0f, base.transform.rotation.eulerAngles.y + this.turnSpeed * Time.deltaTime, 0f);
 							base.transform.position += base.transform.forward * this.runSpeed * 3f * Time.deltaTime;
@@ -288,34 +288,34 @@ public class BotController : MonoBehaviour
 					// put back to run every time.
 					if (Time.frameCount % 12 == 0)
 					{
-						if (this.botType != 3)
+						if (this.botType != MAN)
 						{
 							this.tmp_s = UnityEngine.Random.Range(0, 80);
 							if (this.tmp_s == 1)
 							{
-								this.ChangeState(0);
+								this.ChangeState(AIDLE);
 							}
 							else if (this.tmp_s == 2)
 							{
-								this.ChangeState(1);
+								this.ChangeState(ARUN);
 							}
 							else if (this.tmp_s == 3)
 							{
-								this.ChangeState(2);
+								this.ChangeState(AWALK);
 							}
 						}
 						else
 						{
-							this.ChangeState(1);
+							this.ChangeState(ARUN);
 						}
 					}
 					if (base.gameObject.CompareTag("Animal"))
 					{
 						this.ddd = (this.trThis.position - this.trPlayer.position).sqrMagnitude;
 						this.dddxy = (new Vector3(this.trThis.position.x, 0f, this.trThis.position.z) - new Vector3(this.trPlayer.position.x, 0f, this.trPlayer.position.z)).sqrMagnitude;
-						// 3600 is the square of 60, so animals more than 60 units from the player
-						// horizontally are destroyed.
-						if (this.dddxy > 3600f)
+						// DISTTODESTROYSQR is the square of 60, so animals more than 60 units from the
+						// player horizontally are destroyed.
+						if (this.dddxy > DISTTODESTROYSQR)
 						{
 							UnityEngine.Object.Destroy(base.gameObject);
 						}
@@ -340,9 +340,9 @@ public class BotController : MonoBehaviour
 								base.transform.rotation = Quaternion.Euler(0f, this.tq.eulerAngles.y + 180f, 0f);
 							}
 							// Stops close in so the bot does not walk through the player.
-							if (this.ddd < this.distToAttack * 0.75f && this.state != 7)
+							if (this.ddd < this.distToAttack * 0.75f && this.state != AATTACK)
 							{
-								this.ChangeState(0);
+								this.ChangeState(AIDLE);
 							}
 							this.attt += Time.deltaTime;
 							if (this.attt > this.attackTimer)
@@ -352,7 +352,7 @@ public class BotController : MonoBehaviour
 								// on attacking prefabs.
 								if ((this.head.transform.position - this.trPlayer.position).sqrMagnitude < this.distToAttack)
 								{
-									if (this.botType == 5)
+									if (this.botType == MANWW)
 									{
 										// Range(1, 3) yields 1 or 2, so type 5 hits only half the
 										// time; perk 7 softens type 5 hits and perk 8 softens all
@@ -382,32 +382,32 @@ public class BotController : MonoBehaviour
 										}
 										GameObject.Find("FadeRed").GetComponent<FadeRed>().StartFade();
 									}
-									if (this.botType == 1)
+									if (this.botType == ZDOG)
 									{
 										this.plc.SoundPlay("soundBotDog");
 									}
-									else if (this.botType == 2)
+									else if (this.botType == ZBOT)
 									{
 										this.plc.SoundPlay("soundBotZ");
 									}
-									else if (this.botType == 5)
+									else if (this.botType == MANWW)
 									{
 										this.fire.SetActive(true);
 										this.plc.SoundPlay("soundBotManWW");
 									}
-									else if (this.botType == 4)
+									else if (this.botType == MANW)
 									{
 										this.plc.SoundPlay("soundBotManW");
 									}
-									this.ChangeState(7);
+									this.ChangeState(AATTACK);
 								}
 								else if (this.tmp_s == 1 && this.ddd < this.distToAttack * 2f)
 								{
-									this.ChangeState(2);
+									this.ChangeState(AWALK);
 								}
 								if (this.ddd > this.distToAttack * 2f)
 								{
-									this.ChangeState(1);
+									this.ChangeState(ARUN);
 								}
 							}
 							// Within 75% of the squared attack range the bot creeps at a quarter
@@ -458,7 +458,7 @@ public class BotController : MonoBehaviour
 							UnityEngine.Object.Instantiate(Resources.Load("MedKit"), base.transform.position + new Vector3(1.3f, 2.1f, 0.5f), base.transform.rotation);
 						}
 					}
-					if (this.botType == 1)
+					if (this.botType == ZDOG)
 					{
 						this.plc.counterDog++;
 						this.plc.foodCurrent = 100;
@@ -478,7 +478,7 @@ public class BotController : MonoBehaviour
 						base.gameObject.tag = "food";
 						this.plc.SoundPlay("soundDogDie");
 					}
-					else if (this.botType == 2)
+					else if (this.botType == ZBOT)
 					{
 						this.plc.counterZombie++;
 						this.plc.foodCurrent = 100;
@@ -493,7 +493,7 @@ public class BotController : MonoBehaviour
 						this.anim.Play(this.sADEATH);
 						this.plc.SoundPlay("soundZDie");
 					}
-					else if (this.botType == 3)
+					else if (this.botType == MAN)
 					{
 						// Types 3, 4 and 5 pay out only if they die within about 1.3 units of the
 						// player.
@@ -516,7 +516,7 @@ public class BotController : MonoBehaviour
 						// instead of leaving a corpse.
 						UnityEngine.Object.Destroy(base.gameObject);
 					}
-					else if (this.botType == 4)
+					else if (this.botType == MANW)
 					{
 						if ((base.transform.position - this.trPlayer.position).sqrMagnitude < 1.7f)
 						{
@@ -535,7 +535,7 @@ public class BotController : MonoBehaviour
 						base.gameObject.tag = "food";
 						this.plc.SoundPlay("soundManDie");
 					}
-					else if (this.botType == 5)
+					else if (this.botType == MANWW)
 					{
 						if ((base.transform.position - this.trPlayer.position).sqrMagnitude < 1.7f)
 						{
