@@ -27,7 +27,7 @@ public class Bar : MonoBehaviour
 			this.pcur = a;
 		}
 		// Example: pcur 30, pmax 120 gives an x scale of 0.25; only x shrinks.
-		this.dx = (float)this.pcur / (float)this.pmax;
+		this.dx = (float)this.pcur / this.pmax;
 		if (this.dx > 1f)
 		{
 			this.dx = 1f;
@@ -57,7 +57,7 @@ public class Bar : MonoBehaviour
 		if (this.dt > 2)
 		{
 			this.dt = 0;
-			this.dx = (float)this.pcur / (float)this.pmax;
+			this.dx = (float)this.pcur / this.pmax;
 			if (this.dx > 1f)
 			{
 				this.dx = 1f;

@@ -59,9 +59,9 @@ public class BotController : MonoBehaviour
 		else if (base.name == "BotZ2" || base.name == "BotZ2(Clone)")
 		{
 			this.botType = ZBOT;
-			foreach (AnimationState animationState2 in this.anim)
+			foreach (AnimationState animationState in this.anim)
 			{
-				animationState2.speed = 1.7f;
+				animationState.speed = 1.7f;
 			}
 		}
 		else if (base.name == "BotManW" || base.name == "BotManW(Clone)")
@@ -112,23 +112,23 @@ public class BotController : MonoBehaviour
 			}
 			else if (this.state == ARUN)
 			{
-				foreach (AnimationState animationState2 in this.anim)
+				foreach (AnimationState animationState in this.anim)
 				{
-					animationState2.speed = 1f;
+					animationState.speed = 1f;
 				}
 			}
 			else if (this.state == AWALK)
 			{
-				foreach (AnimationState animationState3 in this.anim)
+				foreach (AnimationState animationState in this.anim)
 				{
-					animationState3.speed = 1.7f;
+					animationState.speed = 1.7f;
 				}
 			}
 			else if (this.state == AATTACK)
 			{
-				foreach (AnimationState animationState4 in this.anim)
+				foreach (AnimationState animationState in this.anim)
 				{
-					animationState4.speed = 2.5f;
+					animationState.speed = 2.5f;
 				}
 			}
 		}
@@ -143,12 +143,12 @@ public class BotController : MonoBehaviour
 				this.anim.Play(this.sARUN);
 				// A new random turn rate from -40 to 39 degrees per second curves the path until
 				// the next change.
-				this.turnSpeed = (float)UnityEngine.Random.Range(-40, 40);
+				this.turnSpeed = UnityEngine.Random.Range(-40, 40);
 			}
 			else if (this.state == AWALK)
 			{
 				this.anim.Play(this.sAWALK);
-				this.turnSpeed = (float)UnityEngine.Random.Range(-40, 40);
+				this.turnSpeed = UnityEngine.Random.Range(-40, 40);
 			}
 			else if (this.state == AATTACK)
 			{
@@ -162,12 +162,12 @@ public class BotController : MonoBehaviour
 		else if (this.state == ARUN)
 		{
 			this.animator.Play(this.sARUN);
-			this.turnSpeed = (float)UnityEngine.Random.Range(-40, 40);
+			this.turnSpeed = UnityEngine.Random.Range(-40, 40);
 		}
 		else if (this.state == AWALK)
 		{
 			this.animator.Play(this.sAWALK);
-			this.turnSpeed = (float)UnityEngine.Random.Range(-40, 40);
+			this.turnSpeed = UnityEngine.Random.Range(-40, 40);
 		}
 		else if (this.state == AATTACK)
 		{

@@ -17,7 +17,7 @@ public class HealthIndicator : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Health below zero is clamped to an empty bar; healthMax of zero is not guarded.
-		proc = (float)botc.healthCurrent/(float)botc.healthMax;
+		proc = (float)botc.healthCurrent/botc.healthMax;
 		if (proc<0) {
 			proc = 0;
 		}
